@@ -1,0 +1,11 @@
+/*
+ * A card's production value: effects raise or lower currentValue while baseValue stays fixed.
+ */
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class CardResource {
+    public int baseValue;
+    public int currentValue;
+    public ResourceType resourceType;
+}

@@ -1,0 +1,8 @@
+/*
+ * Declares an empty class, LeanDummy, in the DentedPixel namespace.
+ */
+namespace DentedPixel {
+	public class LeanDummy
+    {
+	}
+}

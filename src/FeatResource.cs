@@ -1,0 +1,13 @@
+/*
+ * One typed amount of feat resource, as passed to FeatResources.RemoveResource.
+ */
+using System.Runtime.CompilerServices;
+
+public struct FeatResource {
+    public ResourceType type;
+    public int value;
+
+    public override string ToString() {
+        return this.type.ToString() + this.value;
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * A player's cards in hand, starting with an empty list.
+ */
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public class Hand {
+    public List<Card> cards;
+
+    public Hand() {
+        this.cards = new List<Card>();
+    }
+
+}
