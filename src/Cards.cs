@@ -973,13 +973,13 @@ public class Cards {
             card.OnActivatedEffect = (FieldEvents events) => {
 
                 int lane = card.FieldIndex / 3;
-                if (!events.match.myPlayer.HasResources(1)) {
+                if (!events.match.myPlayer.HasResources(1, 0)) {
                     PR_Core.instance.ShowMessage("You're missing Culture!");
 
                     return false;
                 }
 
-                events.match.myPlayer.RemoveResources(1);
+                events.match.myPlayer.RemoveResources(1, 0);
                 events.FireEvent(GameEvent.BASE_RESOURCES_CHANGED, null);
                 events.FireEvent(GameEvent.DRAW_CARD, null);
 
@@ -989,7 +989,7 @@ public class Cards {
 
             card.CheckAbilityRequirements = (FieldEvents events) => {
                 int lane = card.FieldIndex / 3;
-                if (!events.match.myPlayer.HasResources(1)) {
+                if (!events.match.myPlayer.HasResources(1, 0)) {
 
                     return false;
                 }

@@ -10,7 +10,8 @@ public enum GamePhase
     PRESENTATION,
     MY_TURN,
     ENEMY_TURN,
-    TUTORIAL
+    TUTORIAL,
+    GAME_START
 }
 
 // Card enums

@@ -5,8 +5,10 @@ using System.Runtime.CompilerServices;
 
 public class Core {
     public void ExecutePlay(Play play, FieldEvents events) {
+        PR_Core.instance.ExecutePlay(play, events);
     }
 
     public void EndTurn() {
+        PR_Core.instance.EndTurn.EndTurn();
     }
 }

@@ -103,7 +103,7 @@ public class GameInput : MonoBehaviour {
 
 		if(CurrentInputState==InputState.BROWSING_HAND)
 		{
-			if (gameArea.Area == PR_GameAreaType.HAND) {
+			if (gameArea.Area == PR_GameAreaType.MY_HAND) {
 				PR_Card card = RayForTag<PR_Card> (position, "Card");
 				if (card != null && card != DetailedCard && card.currentState== PR_CardState.HAND) {
 					DetailedCard.OnRemoveFocus ();
@@ -234,7 +234,7 @@ public class GameInput : MonoBehaviour {
 		if(CurrentInputState==InputState.DRAGGING_CARD)
 		{
 			if (DetailedCard.Card.CardType == CardType.IDEA) {
-				if (currentArea.Area != PR_GameAreaType.HAND && PR_Core.instance.PlayIdea (DetailedCard, PR_Core.instance.mePlayerPres, PR_Core.instance.myEvents, PR_Core.instance.myEvents, -1).GetReturn ()) {
+				if (currentArea.Area != PR_GameAreaType.MY_HAND && PR_Core.instance.PlayIdea (DetailedCard, PR_Core.instance.mePlayerPres, PR_Core.instance.myEvents, PR_Core.instance.myEvents, -1).GetReturn ()) {
 					//It was played! nothing to do
 				} else {
 					DetailedCard.OnRemoveFocus ();

@@ -65,6 +65,7 @@ public class PR_Core : MonoBehaviour
     private PlaySequence enemySequence;
 
     public GamePhase phase;
+    public PR_Tutorial tutorial;
 
     private void Awake()
     {
@@ -150,6 +151,7 @@ public class PR_Core : MonoBehaviour
         yield return featSlots[2].Fill(myEvents, 0);
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
+        if (tutorial == null) SetGamePhase(GamePhase.GAME_START);
         while (phase != GamePhase.GAME_START) yield return 0;
         
         enemyField.DrawCard();

@@ -104,7 +104,7 @@ public class PR_Field : MonoBehaviour {
                 prPlayer.hand.transform
             ).GetComponent<PR_Card>();
 
-        prCard.Initialize(myCard, prPlayer.player, events, isFriendlyCard: prPlayer.player.isMe); 
+        prCard.Initialize(myCard, prPlayer.player, events, isMe: prPlayer.player.isMe); 
 
         PR_Audio.Instance.PlaySFXOnce(PR_SFX.DRAW_CARD);
         if (!prPlayer.player.isMe)

@@ -142,7 +142,7 @@ public class PR_Tutorial : MonoBehaviour
 				if (fieldSlot.character != null)
 				{
 					ResourceType resourceType = fieldSlot.character.card.ResourceProduction.resourceType;
-					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.MANA || resourceType == ResourceType.WISDOM))
+					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.SCIENCE || resourceType == ResourceType.WISDOM))
 					{
 						PR_Wait pR_Wait = new PR_Wait();
 						StartCoroutine(ShowFeatResourcesWillBeAdded(pR_Wait));
@@ -155,7 +155,7 @@ public class PR_Tutorial : MonoBehaviour
 					continue;
 				}
 				ResourceType resourceType2 = fieldSlot.structure.card.ResourceProduction.resourceType;
-				if (!fieldSlot.structure.SummoningSickness && (resourceType2 == ResourceType.ART || resourceType2 == ResourceType.MANA || resourceType2 == ResourceType.WISDOM))
+				if (!fieldSlot.structure.SummoningSickness && (resourceType2 == ResourceType.ART || resourceType2 == ResourceType.SCIENCE || resourceType2 == ResourceType.WISDOM))
 				{
 					PR_Wait pR_Wait2 = new PR_Wait();
 					StartCoroutine(ShowFeatResourcesWillBeAdded(pR_Wait2));
@@ -262,7 +262,7 @@ public class PR_Tutorial : MonoBehaviour
 		yield return LeanTween.alpha(shadow, 0f, 0.8f);
 		shadow.SetActive(false);
 		yield return new WaitForSeconds(0.2f);
-		PR_Core.instance.SetGamePhase(GamePhase.PRESENTATION);
+		PR_Core.instance.SetGamePhase(GamePhase.GAME_START);
 		tutorializing = false;
 	}
 
@@ -379,7 +379,7 @@ public class PR_Tutorial : MonoBehaviour
 				if (fieldSlot.character != null)
 				{
 					ResourceType resourceType = fieldSlot.character.card.ResourceProduction.resourceType;
-					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.MANA || resourceType == ResourceType.WISDOM))
+					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.SCIENCE || resourceType == ResourceType.WISDOM))
 					{
 						highlightGrid = true;
 						PR_Card obj = PR_Core.instance.myField.slots[laneCount * 3 + slotCount].character;
@@ -392,7 +392,7 @@ public class PR_Tutorial : MonoBehaviour
 					continue;
 				}
 				ResourceType resourceType2 = fieldSlot.structure.card.ResourceProduction.resourceType;
-				if (fieldSlot.structure.card == null || fieldSlot.structure.SummoningSickness || (!(resourceType2 == ResourceType.ART) && !(resourceType2 == ResourceType.MANA) && resourceType2 != ResourceType.WISDOM))
+				if (fieldSlot.structure.card == null || fieldSlot.structure.SummoningSickness || (!(resourceType2 == ResourceType.ART) && !(resourceType2 == ResourceType.SCIENCE) && resourceType2 != ResourceType.WISDOM))
 				{
 					continue;
 				}
