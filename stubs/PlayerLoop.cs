@@ -6,6 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -86,10 +88,12 @@ namespace UnityEngine
                 if (b.awoken && !b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start"); }
             foreach (var b in behaviours)
                 if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "Update");
+            // LeanTween is itself updated in the Update phase, so coroutines waiting on a tween's
+            // completion see it in the same frame, as in Unity.
+            Tweens.Advance(Step);
             foreach (var c in coroutines.ToList())
                 if (!c.done && (frame >= c.readyFrame || time + 1e-6 >= c.readyTime)) Resume(c);
-            Tweens.Advance(Step);
-            foreach (var d in destroys.Where(d => d.at <= time + 1e-6).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
+            DestroyDue();
             foreach (var c in coroutines.Where(c => c.endOfFrame).ToList()) Resume(c);
             Input.Clear();
             time += Step;
@@ -100,6 +104,35 @@ namespace UnityEngine
         {
             double end = time + seconds - 1e-6;
             while (time < end) RunFrame();
+        }
+
+        /// <summary>The renderer's stand-in: the active scene as text, one line an active GameObject.</summary>
+        public static string Dump()
+        {
+            var camera = Walk().Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+            var text = new StringBuilder();
+            foreach (var root in kept.Concat(roots).ToList()) Dump(root, 0, camera, text);
+            return text.ToString();
+        }
+
+        static void Dump(GameObject go, int depth, Camera camera, StringBuilder text)
+        {
+            if (go.destroyed || !go.activeSelf) return;
+            text.Append(' ', depth * 2).Append(go.name);
+            foreach (var c in go.components)
+                switch (c)
+                {
+                    case Text t: text.Append(" text \"").Append(t.text.Replace("\n", "\\n")).Append('"'); break;
+                    case Image i: text.Append(" sprite ").Append(i.sprite ? i.sprite.name : "none"); break;
+                    case CanvasGroup g: text.Append($" alpha {g.alpha:0.##}"); break;
+                    case AudioSource a: text.Append($" audio {(a.clip ? a.clip.name : "none")} {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.##}"); break;
+                    case Collider col when col.enabled && camera != null:
+                        var (x0, y0, x1, y1) = col.ScreenRect(camera);
+                        text.Append($" [{LayerMask.LayerToName(go.layer)} {go.tag} {x0:0},{y0:0}-{x1:0},{y1:0}]");
+                        break;
+                }
+            text.AppendLine();
+            foreach (var child in go.transform.children.ToList()) Dump(child.gameObject, depth + 1, camera, text);
         }
 
         // ---- scenes ----
@@ -119,6 +152,8 @@ namespace UnityEngine
             try { scenes[name](); } finally { loading = false; }
             foreach (var b in awakeQueue.ToList()) if (b.gameObject.inScene && b.gameObject.activeInHierarchy) Awake(b);
             awakeQueue.Clear();
+            // What the loaded scene destroyed in Awake is gone before anything of it starts.
+            DestroyDue();
         }
 
         internal static void AddRoot(GameObject go) { if (!go.prefab && !roots.Contains(go) && !kept.Contains(go)) roots.Add(go); }
@@ -127,7 +162,7 @@ namespace UnityEngine
         internal static void KeepOnLoad(GameObject go) { if (roots.Remove(go)) kept.Add(go); }
 
         /// <summary>Active objects in hierarchy order, the ones kept across loads first.</summary>
-        internal static IEnumerable<GameObject> Walk()
+        public static IEnumerable<GameObject> Walk()
         {
             foreach (var root in kept.Concat(roots).ToList())
                 foreach (var g in Walk(root)) yield return g;
@@ -222,6 +257,11 @@ namespace UnityEngine
         }
 
         // ---- destroy ----
+        static void DestroyDue()
+        {
+            foreach (var d in destroys.Where(d => d.at <= time + 1e-6).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
+        }
+
         internal static void DestroyAt(Object obj, float delay) => destroys.Add((obj, time + delay));
 
         internal static void DestroyNow(Object obj)
