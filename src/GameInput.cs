@@ -193,9 +193,6 @@ public class GameInput : MonoBehaviour {
 
 	public void OnUp(Vector2 position)
 	{
-		if (CurrentInputState == InputState.IDLE)
-			return;
-
 		draggedAmmount = 0f;
 
 		if (CurrentInputState == InputState.SHOWING_BUILDINGS) {
