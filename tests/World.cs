@@ -15,6 +15,7 @@ public abstract class World : IDisposable
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         PlayerLoop.Reset();
+        Feats.FeatOrder = new System.Collections.Generic.List<int> { 0, 2, 3, 4, 7, 6, 5 };
         UnityEngine.Random.InitState(7);
     }
 

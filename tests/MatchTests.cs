@@ -1,0 +1,133 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests : HostRun
+{
+    [Fact]
+    public void AMatchPresentsThreeFeatsDealsThreeCardsEachAndOpensWithTheEnemysTurn()
+    {
+        SkipTutorial();
+        Runner.Start("Game", 1);
+        Until(() => Core.phase == GamePhase.ENEMY_TURN);
+        Assert.All(Core.featSlots, slot => Assert.Equal(PR_FeatState.IN_GAME, slot.prFeat.featState));
+        Assert.Equal(3, Core.featSlots.Select(s => s.prFeat.feat.FeatId).Distinct().Count());
+        Assert.Equal(3, MyHand.cardsInHand.Count);
+        Assert.Equal(3, Core.enemyPlayer.hand.cardsInHand.Count);
+        Until(() => Core.bigMessage.gameObject.activeInHierarchy && Core.bigMessage.text == "Your Turn");
+        Until(() => Core.phase == GamePhase.MY_TURN);
+        Run("wait 1.5");
+        Assert.Equal(4, MyHand.cardsInHand.Count);
+        Assert.Equal((1, 1), (Core.mePlayerPres.player.Culture.Value, Core.mePlayerPres.player.Labor.Value));
+    }
+
+    [Fact]
+    public void TheEnemyPlaysCardsOnItsTurnAndThenPasses()
+    {
+        StartMatch(1);
+        var enemyField = Core.enemyField.field;
+        int played = enemyField.GetCharacters().Count(c => c != null) + enemyField.GetStructures().Count(s => s != null);
+        Assert.True(played > 0);
+        Assert.Equal(4 - played, Core.enemyPlayer.hand.cardsInHand.Count);
+    }
+
+    [Fact]
+    public void TouchingAHandCardShowsItsDetailsUntilReleased()
+    {
+        StartMatch(1);
+        var card = MyHand.cardsInHand[1];
+        Run("down " + (int)OnScreen(card.transform).x + " " + (int)OnScreen(card.transform).y);
+        Assert.Equal(InputState.BROWSING_HAND, Core.gameInput.CurrentInputState);
+        Assert.Same(card.Card, Core.handCardDetails.Card);
+        Assert.Equal("Hackerman", Core.handCardDetails.cardName.text);
+        Run("up 0 0");
+        Assert.True(Core.handCardDetails == null);
+        Assert.Equal(PR_CardState.HAND, card.currentState);
+    }
+
+    [Fact]
+    public void DraggingAnAffordableCardIntoALanePlaysItAndPays()
+    {
+        StartMatch(1);
+        var fuHao = InHand(c => c.Id == "fu-hao-general");
+        Drag(OnScreen(fuHao.transform), Lane(2));
+        Run("wait 1");
+        Assert.Same(fuHao.Card, Core.myField.field.slots[6].character.card);
+        Assert.Same(fuHao, Core.myField.slots[6].character);
+        Assert.DoesNotContain(fuHao, MyHand.cardsInHand);
+        Assert.Equal((1, 0), (Core.mePlayerPres.player.Culture.Value, Core.mePlayerPres.player.Labor.Value));
+    }
+
+    [Fact]
+    public void AnUnaffordableCardGoesBackToTheHand()
+    {
+        StartMatch(1);
+        var curie = InHand(c => c.Id == "curie-the-pioneer");
+        Drag(OnScreen(curie.transform), Lane(0));
+        Run("wait 1");
+        Assert.Contains(curie, MyHand.cardsInHand);
+        Assert.Equal(PR_CardState.HAND, curie.currentState);
+        Assert.All(Core.myField.field.GetCharacters(), c => Assert.Null(c));
+        Assert.Equal(1, Core.mePlayerPres.player.Culture.Value);
+    }
+
+    [Fact]
+    public void TappingTheEndTurnButtonHandsTheTurnToTheEnemy()
+    {
+        StartMatch(1);
+        Tap(OnScreen(Core.EndTurn.transform));
+        Assert.Equal(GamePhase.PRESENTATION, Core.phase);
+        Until(() => Core.phase == GamePhase.ENEMY_TURN);
+        Until(() => Core.phase == GamePhase.MY_TURN);
+        Run("wait 1.5");
+        Assert.Equal(5, MyHand.cardsInHand.Count);
+        Assert.Equal((2, 2), (Core.mePlayerPres.player.Culture.Value, Core.mePlayerPres.player.Labor.Value));
+    }
+
+    [Fact]
+    public void HoldingTheDeckShowsTheBuildingsInFrontUntilReleased()
+    {
+        StartMatch(1);
+        var slot = Core.myField.slots[0];
+        var deck = OnScreen(GameObject.Find("Deck").transform);
+        Run("down " + (int)deck.x + " " + (int)deck.y, "wait 1");
+        Assert.Equal(InputState.SHOWING_BUILDINGS, Core.gameInput.CurrentInputState);
+        Assert.True(slot.characterContainer.position.z > slot.buildingContainer.position.z);
+        Run("up " + (int)deck.x + " " + (int)deck.y, "wait 1");
+        Assert.True(slot.characterContainer.position.z < slot.buildingContainer.position.z);
+    }
+
+    [Fact]
+    public void TouchingAnOccupiedFieldSlotShowsWhatStandsThere()
+    {
+        StartMatch(1);
+        int index = System.Array.FindIndex(Core.enemyField.field.slots, s => s.structure != null);
+        var slot = Core.enemyField.slots[index];
+        var card = slot.fieldSlot.structure.card;
+        Run("down " + (int)OnScreen(slot.transform).x + " " + (int)OnScreen(slot.transform).y);
+        Assert.Equal(InputState.FOCUSING_FIELD_SELECTOR, Core.gameInput.CurrentInputState);
+        var shown = Assert.Single(Core.cardDetails);
+        Assert.Same(card, shown.Card);
+        Assert.Equal(card.CardName, shown.cardName.text);
+        Run("up 0 0");
+        Assert.Empty(Core.cardDetails);
+    }
+
+    [Fact]
+    public void TheScreenshotKeySavesABlankPng()
+    {
+        StartMatch(1);
+        var working = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(dataPath);
+        try
+        {
+            Directory.CreateDirectory("C:/Giants/Screenshots");
+            Run("key R");
+            var png = File.ReadAllBytes("C:/Giants/Screenshots/SavedScreen.png");
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+            Assert.Equal(new byte[] { 0, 0, 5, 160, 0, 0, 10, 0 }, png.Skip(16).Take(8));
+        }
+        finally { Directory.SetCurrentDirectory(working); }
+    }
+}
