@@ -182,7 +182,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         double startedAt = double.NaN;
-        public AudioClip lastOneShot { get; private set; }
+        internal AudioClip lastOneShot;
 
         public bool isPlaying => clip != null && PlayerLoop.time < startedAt + clip.length;
         public void Play() => startedAt = PlayerLoop.time;

@@ -215,8 +215,6 @@ namespace UnityEngine
             if (newParent != null && newParent.gameObject.inScene && gameObject.activeInHierarchy) PlayerLoop.AwakeTree(gameObject);
         }
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null) return;

@@ -125,7 +125,7 @@ namespace UnityEngine
                     case Text t: text.Append(" text \"").Append(t.text.Replace("\n", "\\n")).Append('"'); break;
                     case Image i: text.Append(" sprite ").Append(i.sprite ? i.sprite.name : "none"); break;
                     case CanvasGroup g: text.Append($" alpha {g.alpha:0.##}"); break;
-                    case AudioSource a: text.Append($" audio {(a.clip ? a.clip.name : "none")} {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.##}"); break;
+                    case AudioSource a: text.Append($" audio {(a.clip ? a.clip.name : "none")} {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.##}{(a.lastOneShot ? " oneShot " + a.lastOneShot.name : "")}"); break;
                     case Collider col when col.enabled && camera != null:
                         var (x0, y0, x1, y1) = col.ScreenRect(camera);
                         text.Append($" [{LayerMask.LayerToName(go.layer)} {go.tag} {x0:0},{y0:0}-{x1:0},{y1:0}]");
