@@ -212,7 +212,7 @@ namespace UnityEngine
                 var ps = newParent == null ? Vector3.one : newParent.lossyScale;
                 localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
             }
-            if (newParent != null && newParent.gameObject.inScene && gameObject.activeInHierarchy) PlayerLoop.AwakeTree(gameObject);
+            if (newParent != null && gameObject.activeInHierarchy) PlayerLoop.AwakeTree(gameObject);
         }
 
         public void SetSiblingIndex(int index)
@@ -248,7 +248,7 @@ namespace UnityEngine
             copy.transform.localScale = srcGo.transform.localScale;
             if (parent != null) copy.transform.SetParent(parent, false); else PlayerLoop.AddRoot(copy);
             if (at.HasValue) { copy.transform.position = at.Value.p; copy.transform.rotation = at.Value.r; }
-            if (copy.inScene && copy.activeInHierarchy) PlayerLoop.AwakeTree(copy);
+            if (copy.activeInHierarchy) PlayerLoop.AwakeTree(copy);
             return (T)map[original];
         }
 

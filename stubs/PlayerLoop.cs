@@ -185,6 +185,7 @@ namespace UnityEngine
 
         internal static void AwakeTree(GameObject go)
         {
+            if (!go.inScene) return;
             foreach (var g in Walk(go))
                 foreach (var m in g.components.OfType<MonoBehaviour>().ToList()) if (!m.awoken) Awake(m);
         }
