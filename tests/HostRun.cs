@@ -32,7 +32,7 @@ public abstract class HostRun : World
     }
 
     protected static Vector3 OnScreen(Transform t) => Core.gameInput.camera.WorldToScreenPoint(t.position);
-    static string At(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", p.x, p.y);
+    protected static string At(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", p.x, p.y);
 
     protected static void Tap(Vector3 p) => Run("down " + At(p), "up " + At(p));
 

@@ -37,7 +37,7 @@ public class MatchTests : HostRun
     {
         StartMatch(1);
         var card = MyHand.cardsInHand[1];
-        Run("down " + (int)OnScreen(card.transform).x + " " + (int)OnScreen(card.transform).y);
+        Run("down " + At(OnScreen(card.transform)));
         Assert.Equal(InputState.BROWSING_HAND, Core.gameInput.CurrentInputState);
         Assert.Same(card.Card, Core.handCardDetails.Card);
         Assert.Equal("Hackerman", Core.handCardDetails.cardName.text);
@@ -91,10 +91,10 @@ public class MatchTests : HostRun
         StartMatch(1);
         var slot = Core.myField.slots[0];
         var deck = OnScreen(GameObject.Find("Deck").transform);
-        Run("down " + (int)deck.x + " " + (int)deck.y, "wait 1");
+        Run("down " + At(deck), "wait 1");
         Assert.Equal(InputState.SHOWING_BUILDINGS, Core.gameInput.CurrentInputState);
         Assert.True(slot.characterContainer.position.z > slot.buildingContainer.position.z);
-        Run("up " + (int)deck.x + " " + (int)deck.y, "wait 1");
+        Run("up " + At(deck), "wait 1");
         Assert.True(slot.characterContainer.position.z < slot.buildingContainer.position.z);
     }
 
@@ -105,7 +105,7 @@ public class MatchTests : HostRun
         int index = System.Array.FindIndex(Core.enemyField.field.slots, s => s.structure != null);
         var slot = Core.enemyField.slots[index];
         var card = slot.fieldSlot.structure.card;
-        Run("down " + (int)OnScreen(slot.transform).x + " " + (int)OnScreen(slot.transform).y);
+        Run("down " + At(OnScreen(slot.transform)));
         Assert.Equal(InputState.FOCUSING_FIELD_SELECTOR, Core.gameInput.CurrentInputState);
         var shown = Assert.Single(Core.cardDetails);
         Assert.Same(card, shown.Card);

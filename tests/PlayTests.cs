@@ -46,10 +46,10 @@ public class PlayTests : HostRun
 
         int before = curie.Card.ResourceProduction.currentValue;
         var slot = OnScreen(Core.myField.slots[0].transform);
-        Run("down " + (int)slot.x + " " + (int)slot.y, "wait 0.6");
+        Run("down " + At(slot), "wait 0.6");
         Assert.Equal(InputState.VALIDATING_ACTIVATED_ACTION, Core.gameInput.CurrentInputState);
         var action = OnScreen(curie.GetComponentInChildren<PR_ActivatedAction>().transform);
-        Run("move " + (int)action.x + " " + (int)action.y, "up " + (int)action.x + " " + (int)action.y, "wait 1");
+        Run("move " + At(action), "up " + At(action), "wait 1");
         Assert.Equal(before - 1, curie.Card.ResourceProduction.currentValue);
         Assert.True(curie.Card.EffectUsed);
         Assert.Null(curie.GetComponentInChildren<PR_ActivatedAction>());

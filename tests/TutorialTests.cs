@@ -14,9 +14,9 @@ public class TutorialTests : HostRun
         Assert.Empty(MyHand.cardsInHand);
 
         var feat = OnScreen(Core.featSlots[1].prFeat.transform);
-        Run("down " + (int)feat.x + " " + (int)feat.y);
+        Run("down " + At(feat));
         Assert.True(Core.featDetails != null);
-        Run("up " + (int)feat.x + " " + (int)feat.y);
+        Run("up " + At(feat));
         Until(() => !tutorial.message0.gameObject.activeInHierarchy, 5);
         Until(() => Core.phase == GamePhase.ENEMY_TURN);
         Assert.Equal(3, MyHand.cardsInHand.Count);
