@@ -8,7 +8,6 @@ using UnityEngine;
 public class LTDescr
 {
     internal GameObject target;
-    internal bool hasTarget;
     internal float duration, passed;
     internal int loops = 1;
     internal bool pingPong;
@@ -57,7 +56,7 @@ internal static class Tweens
         foreach (var tween in all.ToList())
         {
             if (!all.Contains(tween)) continue;
-            if (tween.hasTarget && !tween.target) { all.Remove(tween); continue; }
+            if (!ReferenceEquals(tween.target, null) && !tween.target) { all.Remove(tween); continue; }
             bool finished;
             try { finished = tween.Advance(dt); }
             catch (Exception e) { Debug.LogException(e); finished = true; }
@@ -72,7 +71,7 @@ public static class LeanTween
 {
     static LTDescr Add(GameObject target, float time, Action<float> apply)
     {
-        var d = new LTDescr { target = target, hasTarget = !ReferenceEquals(target, null), duration = time };
+        var d = new LTDescr { target = target, duration = time };
         d.apply = apply;
         if (time <= 0) apply?.Invoke(1);
         Tweens.all.Add(d);

@@ -31,12 +31,12 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Instantiate<Object>(original);
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Cloner.Clone(original, null, true, (position, rotation));
+            Cloner.Clone(original, null, (position, rotation));
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Cloner.Clone(original, parent, true, (position, rotation));
+            Cloner.Clone(original, parent, (position, rotation));
 
         public override string ToString() => name;
     }
@@ -234,7 +234,7 @@ namespace UnityEngine
     /// </summary>
     static class Cloner
     {
-        public static T Clone<T>(T original, Transform parent, bool world, (Vector3 p, Quaternion r)? at) where T : Object
+        public static T Clone<T>(T original, Transform parent, (Vector3 p, Quaternion r)? at) where T : Object
         {
             if (!(original is GameObject) && !(original is Component)) return original;
             var srcGo = original is Component oc ? oc.gameObject : (GameObject)(Object)original;
@@ -243,9 +243,6 @@ namespace UnityEngine
             copy.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            copy.transform.localPosition = srcGo.transform.localPosition;
-            copy.transform.localRotation = srcGo.transform.localRotation;
-            copy.transform.localScale = srcGo.transform.localScale;
             if (parent != null) copy.transform.SetParent(parent, false); else PlayerLoop.AddRoot(copy);
             if (at.HasValue) { copy.transform.position = at.Value.p; copy.transform.rotation = at.Value.r; }
             if (copy.activeInHierarchy) PlayerLoop.AwakeTree(copy);
@@ -257,6 +254,9 @@ namespace UnityEngine
             var go = new GameObject(src.name, PlayerLoop.buildingPrefab, src.transform.GetType()) { tag = src.tag, layer = src.layer, activeSelf = src.activeSelf };
             map[src] = go;
             map[src.transform] = go.transform;
+            go.transform.localPosition = src.transform.localPosition;
+            go.transform.localRotation = src.transform.localRotation;
+            go.transform.localScale = src.transform.localScale;
             foreach (var c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;
@@ -268,11 +268,7 @@ namespace UnityEngine
             foreach (var child in src.transform.children)
             {
                 if (child.gameObject.destroyed) continue;
-                var cc = Copy(child.gameObject, map);
-                cc.transform.localPosition = child.localPosition;
-                cc.transform.localRotation = child.localRotation;
-                cc.transform.localScale = child.localScale;
-                cc.transform.SetParent(go.transform, false);
+                Copy(child.gameObject, map).transform.SetParent(go.transform, false);
             }
             return go;
         }
