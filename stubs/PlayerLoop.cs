@@ -19,6 +19,7 @@ namespace UnityEngine
         internal int readyFrame = int.MaxValue;
         internal double readyTime = double.MaxValue;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
+        internal CustomYieldInstruction instruction;
     }
 
     public class WaitForSeconds
@@ -92,7 +93,7 @@ namespace UnityEngine
             // completion see it in the same frame, as in Unity.
             Tweens.Advance(Step);
             foreach (var c in coroutines.ToList())
-                if (!c.done && (frame >= c.readyFrame || time + 1e-6 >= c.readyTime)) Resume(c);
+                if (!c.done && (frame >= c.readyFrame || time + 1e-6 >= c.readyTime || c.instruction != null && !c.instruction.keepWaiting)) Resume(c);
             DestroyDue();
             foreach (var c in coroutines.Where(c => c.endOfFrame).ToList()) Resume(c);
             Input.Clear();
@@ -221,7 +222,7 @@ namespace UnityEngine
 
         static void Resume(Coroutine c)
         {
-            c.endOfFrame = false; c.readyFrame = int.MaxValue; c.readyTime = double.MaxValue;
+            c.endOfFrame = false; c.readyFrame = int.MaxValue; c.readyTime = double.MaxValue; c.instruction = null;
             while (!c.done)
             {
                 bool more;
@@ -235,6 +236,8 @@ namespace UnityEngine
                     case Coroutine other:
                         if (other.done) continue;
                         other.waiters.Add(c); return;
+                    // Checked by the loop's coroutine step only, never in the call that yielded it.
+                    case CustomYieldInstruction y: c.instruction = y; return;
                     case IEnumerator nested:
                         var child = Start(c.owner, nested);
                         if (child.done) continue;

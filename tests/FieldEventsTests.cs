@@ -42,7 +42,9 @@ public class FieldEventsTests : World
         me.RegisterEvent(GameEvent.BEGIN_TURN, count);
         me.RegisterEvent(GameEvent.BEGIN_TURN, count);
         me.RegisterEvent(GameEvent.END_TURN, count);
-        Assert.True(me.FireEventNow(GameEvent.BEGIN_TURN).IsDone());
+        var begun = me.FireEventNow(GameEvent.BEGIN_TURN);
+        Frames(1);
+        Assert.True(begun.IsDone());
         Assert.Equal(1, calls);
 
         me.UnRegisterEvent(count);

@@ -86,6 +86,19 @@ public class MatchTests : HostRun
     }
 
     [Fact]
+    public void TheEnemysTaoTeChingDrawingIntoAFullHandStillEndsItsTurn()
+    {
+        StartMatch(5);
+        var enemy = Core.enemyPlayer;
+        Feats.CreateFeat(7, 0).OnObtain(Core.enemyEvents);
+        enemy.player.RegisterCardCostModifier(new CardCostModifier { Condition = c => true, Modifier = new CardCost { Culture = 99 } }, Core.enemyEvents);
+        while (enemy.hand.cardsInHand.Count < Core.MaximumHandCards) { Core.enemyField.DrawCard(); Run("wait 1"); }
+        EndTurn();
+        EndTurn();
+        Assert.Equal(Core.MaximumHandCards, enemy.hand.cardsInHand.Count);
+    }
+
+    [Fact]
     public void HoldingTheDeckShowsTheBuildingsInFrontUntilReleased()
     {
         StartMatch(1);
