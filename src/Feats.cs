@@ -255,8 +255,6 @@ public class Feats {
                 OnObtain = (FieldEvents events) => {
                     events.RegisterEvent(GameEvent.END_TURN, (GameMatch match, object args) => {
                         PR_Wait wait = new PR_Wait();
-                        // This reads the counter that Player.PurgeFleeting resets, so the check
-                        // only reflects the turn while that reset has not yet happened.
                         if(events.match.myPlayer.cardPlayedThisTurnCounter == 0) {
                             events.FireEventNow(GameEvent.FEAT_TRIGGERED, feat.FeatPlayedIndex);
                             // The second draw starts only when the first has finished, and the

@@ -113,9 +113,15 @@ public class FieldEvents : MonoBehaviour {
     IEnumerator FireEventCoroutine(GameEvent gameEvent, object args, PR_Wait wait) {
         if(this.eventRegistry.TryGetValue(gameEvent, out List<System.Func<GameMatch, object, PR_Wait>> callbacks)){
             // The count is re-read on every step, so a callback registered for the same event
-            // while it is firing also runs during this firing.
+            // while it is firing also runs during this firing. The walk starts over after each
+            // callback and skips those that ran, so one that unregisters itself skips no other.
+            var ran = new List<System.Func<GameMatch, object, PR_Wait>>();
             for(var i = 0; i < callbacks.Count; i++) {
-                yield return callbacks[i](match, args);
+                if(!ran.Contains(callbacks[i])) {
+                    ran.Add(callbacks[i]);
+                    yield return callbacks[i](match, args);
+                    i = -1;
+                }
             }
         }
         // The wait completes even when no callbacks are registered, so callers never wait forever

@@ -401,8 +401,6 @@ public class PR_Core : MonoBehaviour
 
         StartCoroutine(PlayIdeaCoroutine(wait, card, prPlayer, casterEvents, targetEvents, target));
 
-        prPlayer.player.cardPlayedThisTurnCounter++;
-
         return wait;
     }
 
@@ -455,7 +453,7 @@ public class PR_Core : MonoBehaviour
         GamePhase lastPhase = phase;
         SetGamePhase(GamePhase.PRESENTATION);
 
-        int absoluteIndex = prField.field.GetAvailableStructureIndex(targetLane);
+        int absoluteIndex = prField.field.GetAvailableStructureIndex(payWithMirrorLane ? 2 - targetLane : targetLane);
         if (absoluteIndex == -1)
         {
             wait.Done();
@@ -646,14 +644,16 @@ public class PR_Core : MonoBehaviour
         yield return myField.AddAllCardFeatResources(false);
         yield return myEvents.FireEvent(GameEvent.END_TURN, null);
         mePlayerPres.PurgeFleeting();
+        yield return myField.PurgeFleeting();
         yield return enemyEvents.FireEvent(GameEvent.BEGIN_TURN, null);
         StartCoroutine(EnemyTurn());
     }
 
     public IEnumerator EnemyPassTurn()
     {
-        enemyEvents.FireEvent(GameEvent.END_TURN, null);
+        yield return enemyEvents.FireEvent(GameEvent.END_TURN, null);
         enemyPlayer.PurgeFleeting();
+        yield return enemyField.PurgeFleeting();
 
         Audio.PlaySFXOnce(PR_SFX.YOUR_TURN);
         

@@ -53,4 +53,23 @@ public class FieldEventsTests : World
         Assert.True(unheard.IsDone());
         Assert.Equal(1, calls);
     }
+
+    [Fact]
+    public void ACallbackThatUnregistersItselfSkipsNoOtherAndOneRegisteredWhileFiringRuns()
+    {
+        var (me, _) = Hubs();
+        var trace = new List<string>();
+        System.Func<GameMatch, object, PR_Wait> once = null;
+        once = (m, a) => { trace.Add("once"); me.UnRegisterEvent(once); return PR_Wait.Instant; };
+        me.RegisterEvent(GameEvent.CHARACTER_DESTROYED, once);
+        me.RegisterEvent(GameEvent.CHARACTER_DESTROYED, (m, a) =>
+        {
+            trace.Add("next");
+            me.RegisterEvent(GameEvent.CHARACTER_DESTROYED, (m2, a2) => { trace.Add("late"); return PR_Wait.Instant; });
+            return PR_Wait.Instant;
+        });
+        me.FireEventNow(GameEvent.CHARACTER_DESTROYED);
+        Frames(3);
+        Assert.Equal(new[] { "once", "next", "late" }, trace);
+    }
 }

@@ -99,6 +99,43 @@ public class MatchTests : HostRun
     }
 
     [Fact]
+    public void TheEnemysTaoTeChingDrawsNothingOnATurnWhenItPlayedCards()
+    {
+        StartMatch(1);
+        Feats.CreateFeat(7, 0).OnObtain(Core.enemyEvents);
+        var enemyField = Core.enemyField.field;
+        int OnField() => enemyField.GetCharacters().Count(c => c != null) + enemyField.GetStructures().Count(s => s != null);
+        int onField = OnField(), deck = Core.enemyPlayer.player.deck.cards.Count;
+        EndTurn();
+        Assert.True(OnField() > onField);
+        Assert.Equal(deck - 1, Core.enemyPlayer.player.deck.cards.Count);
+    }
+
+    [Fact]
+    public void FleetingFeatResourcesAreLostAtTheEndOfTheTurn()
+    {
+        StartMatch(15);
+        Drag(OnScreen(InHand(c => c.Id == "bragging-bard").transform), Lane(0));
+        Run("wait 2");
+        EndTurn();
+        EndTurn();
+        Assert.Equal(0, Core.myField.field.featResources[0].art.Value);
+    }
+
+    [Fact]
+    public void TheEnemysFeatStandsInTheLaneFacingItsSlot()
+    {
+        StartMatch(1);
+        var university = Core.featSlots[0].prFeat.feat;
+        Assert.Equal("university", university.FeatId);
+        Core.enemyField.field.featResources[0] = new FeatResources { art = new Resource { stable = 5 }, science = new Resource { stable = 4 }, wisdom = new Resource { stable = 4 } };
+        EndTurn();
+        Assert.Equal(1, Core.enemyPlayer.player.FeatsBought);
+        Assert.Equal(2, university.FeatPlayedIndex / 3);
+        Assert.Same(university, Core.enemyField.field.slots[university.FeatPlayedIndex].structure.feat);
+    }
+
+    [Fact]
     public void HoldingTheDeckShowsTheBuildingsInFrontUntilReleased()
     {
         StartMatch(1);

@@ -33,6 +33,18 @@ public class PlayTests : HostRun
     }
 
     [Fact]
+    public void AnIdeaCountsOnceAmongTheCardsPlayedThisTurn()
+    {
+        StartMatch(10);
+        Drag(OnScreen(InHand(c => c.Id == "hackerman").transform), Lane(1));
+        Run("wait 5");
+        var newton = InHand(c => c.Id == "newton-brilliant");
+        Drag(OnScreen(newton.transform), Lane(0));
+        Run("wait 2");
+        Assert.Equal(2, newton.Card.ResourceProduction.currentValue);
+    }
+
+    [Fact]
     public void ARestedCharactersAbilityIsActivatedByDraggingOntoItsAction()
     {
         StartMatch(1);
@@ -58,26 +70,28 @@ public class PlayTests : HostRun
     [Fact]
     public void AFeatIsRefusedWithoutResourcesAndBoughtOnceItsLaneHasPaidForIt()
     {
-        StartMatch(15);
-        var refused = Core.featSlots[1].prFeat;
-        Drag(OnScreen(refused.transform), Lane(1));
+        StartMatch(18);
+        var parthenon = Core.featSlots[0].prFeat;
+        Assert.Equal("parthenon", parthenon.feat.FeatId);
+        Drag(OnScreen(parthenon.transform), Lane(0));
         Until(() => Core.bigMessage.gameObject.activeInHierarchy && Core.bigMessage.text == "Not enough resources!", 2);
         Run("wait 2.5");
-        Assert.Equal(PR_FeatState.IN_GAME, refused.featState);
-        Assert.Same(refused, Core.featSlots[1].prFeat);
+        Assert.Equal(PR_FeatState.IN_GAME, parthenon.featState);
+        Assert.Same(parthenon, Core.featSlots[0].prFeat);
 
-        var drama = Core.featSlots[0].prFeat;
-        Assert.Equal("drama", drama.feat.FeatId);
-        Drag(OnScreen(InHand(c => c.Id == "bragging-bard").transform), Lane(0));
+        Drag(OnScreen(InHand(c => c.Id == "excited-explorer").transform), Lane(0));
+        Run("wait 2");
+        EndTurn();
+        Drag(OnScreen(InHand(c => c.Id == "patient-pythia").transform), Lane(0));
         Run("wait 2");
         EndTurn();
         EndTurn();
         EndTurn();
         Assert.Equal(6, Core.myField.field.featResources[0].GetTotalResources());
-        Drag(OnScreen(drama.transform), Lane(0));
-        Until(() => Core.featSlots[0].prFeat != drama, 10);
-        Assert.Equal(PR_FeatState.IN_FIELD, drama.featState);
-        Assert.Same(drama.feat, Core.myField.field.slots[drama.feat.FeatPlayedIndex].structure.feat);
+        Drag(OnScreen(parthenon.transform), Lane(0));
+        Until(() => Core.featSlots[0].prFeat != parthenon, 10);
+        Assert.Equal(PR_FeatState.IN_FIELD, parthenon.featState);
+        Assert.Same(parthenon.feat, Core.myField.field.slots[parthenon.feat.FeatPlayedIndex].structure.feat);
         Assert.Equal(1, Me.FeatsBought);
         Assert.Equal(0, Core.myField.field.featResources[0].GetTotalResources());
     }
