@@ -5,6 +5,9 @@ using Xunit;
 
 public class MatchTests : HostRun
 {
+    static int EnemyCardsOnField() =>
+        Core.enemyField.field.GetCharacters().Count(c => c != null) + Core.enemyField.field.GetStructures().Count(s => s != null);
+
     [Fact]
     public void AMatchPresentsThreeFeatsDealsThreeCardsEachAndOpensWithTheEnemysTurn()
     {
@@ -26,8 +29,7 @@ public class MatchTests : HostRun
     public void TheEnemyPlaysCardsOnItsTurnAndThenPasses()
     {
         StartMatch(1);
-        var enemyField = Core.enemyField.field;
-        int played = enemyField.GetCharacters().Count(c => c != null) + enemyField.GetStructures().Count(s => s != null);
+        int played = EnemyCardsOnField();
         Assert.True(played > 0);
         Assert.Equal(4 - played, Core.enemyPlayer.hand.cardsInHand.Count);
     }
@@ -103,11 +105,9 @@ public class MatchTests : HostRun
     {
         StartMatch(1);
         Feats.CreateFeat(7, 0).OnObtain(Core.enemyEvents);
-        var enemyField = Core.enemyField.field;
-        int OnField() => enemyField.GetCharacters().Count(c => c != null) + enemyField.GetStructures().Count(s => s != null);
-        int onField = OnField(), deck = Core.enemyPlayer.player.deck.cards.Count;
+        int onField = EnemyCardsOnField(), deck = Core.enemyPlayer.player.deck.cards.Count;
         EndTurn();
-        Assert.True(OnField() > onField);
+        Assert.True(EnemyCardsOnField() > onField);
         Assert.Equal(deck - 1, Core.enemyPlayer.player.deck.cards.Count);
     }
 
