@@ -641,10 +641,10 @@ public class PR_Core : MonoBehaviour
     public IEnumerator MePassTurn()
     {
         SetGamePhase(GamePhase.PRESENTATION);
+        yield return myField.PurgeFleeting();
         yield return myField.AddAllCardFeatResources(false);
         yield return myEvents.FireEvent(GameEvent.END_TURN, null);
         mePlayerPres.PurgeFleeting();
-        yield return myField.PurgeFleeting();
         yield return enemyEvents.FireEvent(GameEvent.BEGIN_TURN, null);
         StartCoroutine(EnemyTurn());
     }
@@ -653,7 +653,6 @@ public class PR_Core : MonoBehaviour
     {
         yield return enemyEvents.FireEvent(GameEvent.END_TURN, null);
         enemyPlayer.PurgeFleeting();
-        yield return enemyField.PurgeFleeting();
 
         Audio.PlaySFXOnce(PR_SFX.YOUR_TURN);
         
@@ -704,6 +703,7 @@ public class PR_Core : MonoBehaviour
             yield return BuyFeat(featSlots[i].prFeat, enemyField, myField, enemyEvents, i, true, false);
         }
 
+        yield return enemyField.PurgeFleeting();
         yield return enemyField.AddAllCardFeatResources(true);
 
         yield return new WaitForSeconds(0.3f);

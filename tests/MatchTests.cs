@@ -119,7 +119,9 @@ public class MatchTests : HostRun
         Run("wait 2");
         EndTurn();
         EndTurn();
-        Assert.Equal(0, Core.myField.field.featResources[0].art.Value);
+        Assert.Equal(3, Core.myField.field.featResources[0].art.fleeting);
+        EndTurn();
+        Assert.Equal(3, Core.myField.field.featResources[0].art.Value);
     }
 
     [Fact]
