@@ -26,8 +26,8 @@ public static class Runner
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
         switch (words[0])
         {
-            case "down": case "move": case "up":
-                var phase = words[0] == "down" ? TouchPhase.Began : words[0] == "move" ? TouchPhase.Moved : TouchPhase.Ended;
+            case "down": case "move": case "up": case "cancel":
+                var phase = words[0] == "down" ? TouchPhase.Began : words[0] == "move" ? TouchPhase.Moved : words[0] == "up" ? TouchPhase.Ended : TouchPhase.Canceled;
                 Input.SetTouch(phase, Number(1), Number(2));
                 break;
             case "click":

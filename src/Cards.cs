@@ -622,13 +622,16 @@ public class Cards {
                 var cards = events.match.myField.GetCharacters();
 
                 var buffs = new List<BuffEffect>();
-                events.RegisterEvent(GameEvent.END_TURN, (match, args) => {
+                Func<GameMatch, object, PR_Wait> endTurn = null;
+                endTurn = (match, args) => {
                     foreach (var buff in buffs) {
                         buff.Remove(match.events);
                     }
+                    events.UnRegisterEvent(endTurn);
 
                     return match.events.FireEventNow(GameEvent.PRODUCTION_CHANGED, null);
-                });
+                };
+                events.RegisterEvent(GameEvent.END_TURN, endTurn);
 
                 for (int i = 0; i < cards.Length; i++) {
                     var character = cards[i];
@@ -1171,7 +1174,7 @@ public class Cards {
             };
 
             card.AI.GetBiasAdjustment = (events, play) => {
-                int lane = card.FieldIndex / 3;
+                int lane = play.target;
                 lane = 2 - lane;
                 var slots = events.enemyEvents.match.myField.GetSlotsForLane(lane);
                 int bias = 0;

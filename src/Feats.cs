@@ -122,7 +122,7 @@ public class Feats {
                     // is.
                     for(int i = 0; i < match.myField.GetCharacters().Length; i++) {
                         Character character = match.myField.GetCharacters()[i];
-                        if(character != null && character.card.ResourceProduction.currentValue < character.card.ResourceProduction.baseValue) {
+                        if(character != null && character.card.ResourceProduction != null && character.card.ResourceProduction.currentValue < character.card.ResourceProduction.baseValue) {
                             character.card.ResourceProduction.currentValue++;
                             anyDirty = true;
                         }

@@ -36,6 +36,7 @@ public class GameInput : MonoBehaviour {
 					OnMove(touch.position);
 					break;
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					OnUp(touch.position);
 					break;
 			}

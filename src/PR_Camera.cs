@@ -17,7 +17,9 @@ public class PR_Camera : MonoBehaviour {
 		float height = (float)gameCamera.scaledPixelHeight/(float)gameCamera.scaledPixelWidth*multiplier/aspect;
 		gameCamera.orthographicSize = height;
 		if (Input.GetKeyDown (KeyCode.R)) {
-			byte[] _bytes =RTImage().EncodeToPNG();
+			Texture2D image = RTImage();
+			byte[] _bytes =image.EncodeToPNG();
+			Object.Destroy(image);
 			System.IO.File.WriteAllBytes("C:/Giants/Screenshots/SavedScreen.png", _bytes);
 		}
 	}

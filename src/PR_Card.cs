@@ -348,6 +348,8 @@ public class PR_Card : MonoBehaviour
 
 		cultureCostText.text = cost.Culture.ToString();
 		laborCostText.text = cost.Labor.ToString();
+		cultureCostContainer.SetActive(true);
+		laborCostContainer.SetActive(true);
 
 		if(cost.Culture == 0)
         {
@@ -771,6 +773,7 @@ public class PR_Card : MonoBehaviour
 			match.events.UnRegisterEvent(OnCharacterDestroyed);
 			match.events.UnRegisterEvent(OnSlotTargeted);
 			match.events.UnRegisterEvent(OnAbilityTriggered);
+			match.events.UnRegisterEvent(OnCardCostModifiersChanged);
 
 			SpawnParticlesDestroyed();
 			PR_Audio.Instance.PlaySFXOnce(PR_SFX.CHARACTER_DESTROYED);

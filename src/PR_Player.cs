@@ -65,9 +65,9 @@ public class PR_Player : MonoBehaviour
                     card.SetActionLegal(playableCards.Contains(card.Card)); 
             } 
 
-            if (PR_Core.instance.handCardDetails != null && playableCards.Contains(PR_Core.instance.handCardDetails.Card))
+            if (PR_Core.instance.handCardDetails != null)
             {
-                PR_Core.instance.handCardDetails.SetActionLegal(true);
+                PR_Core.instance.handCardDetails.SetActionLegal(playableCards.Contains(PR_Core.instance.handCardDetails.Card));
             }
         }
     }

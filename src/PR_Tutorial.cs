@@ -30,7 +30,7 @@ public class PR_Tutorial : MonoBehaviour
 			Destroy(gameObject);
 			return;
 		}
-		File.Create(Path.Combine(Application.persistentDataPath, "tutorial.txt"));
+		File.Create(Path.Combine(Application.persistentDataPath, "tutorial.txt")).Dispose();
 	}
 
 	void Start()
@@ -259,7 +259,8 @@ public class PR_Tutorial : MonoBehaviour
 			PR_Core.instance.featSlots[j].transform.position = new Vector3(PR_Core.instance.featSlots[j].transform.position.x, PR_Core.instance.featSlots[j].transform.position.y - 5f, PR_Core.instance.featSlots[j].transform.position.z);
 		}
 		message0.gameObject.SetActive(false);
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		yield return new WaitForSeconds(0.2f);
 		PR_Core.instance.SetGamePhase(GamePhase.GAME_START);
@@ -302,7 +303,8 @@ public class PR_Tutorial : MonoBehaviour
 			}
 		}
 		message1.gameObject.SetActive(false);
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		yield return new WaitForSeconds(0.2f);
 		tutorializing = false;
@@ -351,7 +353,8 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			highlightedElements[i].transform.position -= new Vector3(0f, 7f, 0f);
 		}
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		PR_Core.instance.SetGamePhase(GamePhase.PRESENTATION);
 		tutorializing = false;
@@ -387,7 +390,7 @@ public class PR_Tutorial : MonoBehaviour
 						highlightedStuff.Add(obj.gameObject);
 					}
 				}
-				if (fieldSlot.structure == null)
+				if (fieldSlot.structure == null || fieldSlot.structure.card == null)
 				{
 					continue;
 				}
@@ -419,7 +422,8 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			highlightedStuff[j].transform.position -= new Vector3(0f, 7f, 0f);
 		}
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		PR_Core.instance.SetGamePhase(GamePhase.PRESENTATION);
 		wait.Done();
@@ -446,7 +450,8 @@ public class PR_Tutorial : MonoBehaviour
 		UnityEngine.Object.Destroy(fingerTap);
 		PR_Core.instance.myField.featResourcesGrids[index].transform.position -= new Vector3(0f, 7f, 0f);
 		message5.gameObject.SetActive(false);
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		tutorializing = false;
 	}
@@ -498,7 +503,8 @@ public class PR_Tutorial : MonoBehaviour
 			}
 		}
 		message4.gameObject.SetActive(false);
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		PR_Core.instance.SetGamePhase(GamePhase.MY_TURN);
 		tutorializing = false;
@@ -532,14 +538,16 @@ public class PR_Tutorial : MonoBehaviour
 		PR_Core.instance.myEvents.UnRegisterEvent(UnblockEvent);
 		EventUnblock = false;
 		message6.gameObject.SetActive(false);
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 		tutorializing = false;
 	}
 
 	public IEnumerator ShowDoCardAbility()
 	{
-		yield return LeanTween.alpha(shadow, 0f, 0.8f);
+		LeanTween.alpha(shadow, 0f, 0.8f);
+		yield return new WaitForSeconds(0.8f);
 		shadow.SetActive(false);
 	}
 

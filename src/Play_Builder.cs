@@ -392,8 +392,6 @@ public class PlayBuilder
             selected = topPlays[randomIndex];
         }
 
-        currentPlayList.Clear();
-
         return selected;
     }
 

@@ -230,12 +230,13 @@ public class WinoFile
         {
             var splitted = lines[i].Split(' ');
             // The header must have id as its first word and "{" as its third, as in "suits -> {".
-            if (splitted[0] == id && splitted[2] == "{")
+            if (splitted[0] == id && splitted.Length > 2 && splitted[2] == "{")
             {
                 var listLines = new List<WinoLine>();
                 // This loop starts on the header and stops after adding the first line whose
-                // trimmed text begins with '}', so that closing line is included as a member.
-                while (lines[i].Trim().ToCharArray()[0] != '}')
+                // trimmed text begins with '}', so that closing line is included as a member. A
+                // group left open runs to the end of the file.
+                while (i + 1 < lines.Length && !lines[i].Trim().StartsWith("}"))
                 {
                     i++;
                     var line = new WinoLine(lines[i]);

@@ -47,5 +47,9 @@ public class DataFileTests
         Assert.Equal("9", cost.value);
         Assert.False(group.FindLine("description", out _));
         Assert.False(file.FindGroup("medicine", out _));
+
+        var open = new WinoFile("test", new[] { "drama -> {", "   ", "  cost -> 6" });
+        Assert.True(open.FindGroup("drama", out group));
+        Assert.Equal(2, group.lines.Length);
     }
 }

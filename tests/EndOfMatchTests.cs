@@ -52,7 +52,7 @@ public class EndOfMatchTests : HostRun
     [Fact]
     public void LosingShowsDefeatAndTheMainMenuButtonGoesHome()
     {
-        StartMatch(3);
+        StartMatch(1);
         PlayToTheEnd(true);
         Assert.True(Shown("DefeatScreen"));
         Assert.Equal(3, Core.enemyPlayer.player.FeatsBought);

@@ -72,6 +72,25 @@ public class MatchTests : HostRun
         Assert.Equal(PR_CardState.HAND, curie.currentState);
         Assert.All(Core.myField.field.GetCharacters(), c => Assert.Null(c));
         Assert.Equal(1, Core.mePlayerPres.player.Culture.Value);
+
+        var fuHao = InHand(c => c.Id == "fu-hao-general");
+        var home = OnScreen(fuHao.transform);
+        Run("down " + At(home), "move " + At(Lane(0)), "move " + At(home), "cancel " + At(home), "wait 1");
+        Assert.Contains(fuHao, MyHand.cardsInHand);
+        Assert.Equal(InputState.IDLE, Core.gameInput.CurrentInputState);
+    }
+
+    [Fact]
+    public void ACostRaisedFromZeroShowsOnTheHandCard()
+    {
+        StartMatch(1);
+        var fuHao = InHand(c => c.Id == "fu-hao-general");
+        Assert.False(fuHao.cultureCostContainer.activeInHierarchy);
+        var dearer = new CardCostModifier { Condition = c => true, Modifier = new CardCost { Culture = 1 } };
+        Core.mePlayerPres.player.RegisterCardCostModifier(dearer, Core.myEvents);
+        Run("wait 1");
+        Assert.True(fuHao.cultureCostContainer.activeInHierarchy);
+        Assert.Equal("1", fuHao.cultureCostText.text);
     }
 
     [Fact]

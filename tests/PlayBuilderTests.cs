@@ -63,6 +63,9 @@ public class PlayBuilderTests : World
         var top = new PlayBuilder(me).GenerateAllPlays().FilterByCost().EvaluateTarget().EvaluateProduction().EvaluateGiantAndCustomBias().AddEmptyPlay().GetTopPlay();
         Assert.Equal(("poet", 0, 5), (top.card.Id, top.target, top.bias));
 
+        var picks = Enumerable.Range(0, 20).Select(_ => new PlayBuilder(me).GenerateAllPlays().FilterByCost().EvaluateTarget().EvaluateProduction().AddEmptyPlay().GetTopPlayRandom(3));
+        Assert.True(picks.Select(p => (p.card.Id, p.target)).Distinct().Count() > 1);
+
         player.Culture.stable = 0;
         var stop = new PlayBuilder(me).GenerateAllPlays().FilterByCost().EvaluateTarget().AddEmptyPlay().GetTopPlayRandom(3);
         Assert.Null(stop);

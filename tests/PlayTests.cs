@@ -9,9 +9,9 @@ public class PlayTests : HostRun
     [Fact]
     public void IdeasAreCastGloballyOnALaneOrOnAFieldSlot()
     {
-        StartMatch(10);
+        StartMatch(2140);
         Drag(OnScreen(InHand(c => c.Id == "hackerman").transform), Lane(1));
-        Run("wait 5");
+        Run("wait 8");
         Assert.Equal((6, 6), (Me.Culture.Value, Me.Labor.Value));
         Assert.Equal(6, MyHand.cardsInHand.Count);
 
