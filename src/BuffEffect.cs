@@ -3,7 +3,6 @@
  * so that one Remove call can take the buff off all of them.
  */
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 public class BuffEffect : Effect {
     public List<Card> targets = new List<Card>();

@@ -2,7 +2,6 @@
  * Wraps a card cost modifier as an effect; the target card is ignored and the modifier is
  * registered on the event hub's own player.
  */
-using System.Runtime.CompilerServices;
 
 public class CardCostModifierEffect : Effect {
     public CardCostModifier Modifier;

@@ -1,7 +1,6 @@
 /*
  * A card's production value: effects raise or lower currentValue while baseValue stays fixed.
  */
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class CardResource {

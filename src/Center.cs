@@ -2,7 +2,6 @@
  * Keeps the three shared feats (wonders), one per lane, and lets either player read them from
  * their own side of the board.
  */
-using System.Runtime.CompilerServices;
 
 public class Center {
     public Feat[] feats = new Feat[3];

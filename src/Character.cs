@@ -2,7 +2,6 @@
  * A character on the board; its starting summoning sickness is copied from PR_Core's global
  * setting.
  */
-using System.Runtime.CompilerServices;
 
 public class Character {
     public bool SummoningSickness;

@@ -1,7 +1,6 @@
 /*
  * Declares the entry points for running a play through a player's event hub and for ending a turn.
  */
-using System.Runtime.CompilerServices;
 
 public class Core {
     public void ExecutePlay(Play play, FieldEvents events) {

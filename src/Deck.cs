@@ -2,7 +2,6 @@
  * An ordered list of card ids that is drawn from the front.
  */
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 public class Deck {
     public List<string> cards = new List<string>();

@@ -3,7 +3,6 @@
  * FeatPlayedIndex in FEAT_TRIGGERED.
  */
 using System;
-using System.Runtime.CompilerServices;
 
 public class Feat {
     public int FeatPlayedIndex = -1;

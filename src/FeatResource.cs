@@ -1,7 +1,6 @@
 /*
  * One typed amount of feat resource, as passed to FeatResources.RemoveResource.
  */
-using System.Runtime.CompilerServices;
 
 public struct FeatResource {
     public ResourceType type;

@@ -2,7 +2,6 @@
  * Holds the art, wisdom and science already paid toward one feat, each split into stable and
  * fleeting parts.
  */
-using System.Runtime.CompilerServices;
 
 public struct FeatResources {
     public Resource art;

@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 public class Feats {
     /// <summary>
     /// A cursor into FeatOrder that only Initialize resets to 0.

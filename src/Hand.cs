@@ -2,7 +2,6 @@
  * A player's cards in hand, starting with an empty list.
  */
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 public class Hand {
     public List<Card> cards;

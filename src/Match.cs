@@ -1,7 +1,6 @@
 /*
  * Sets the starting economy: my player begins with 1 stable Culture and 1 stable Labor.
  */
-using System.Runtime.CompilerServices;
 
 public class Match {
     public Player opponent;

@@ -6,7 +6,6 @@
  * temporary resources and resets the play counter.
  */
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class Player {

@@ -3,7 +3,6 @@
  * Value is the sum of the two. Adding an int raises only stable, and subtracting spends fleeting
  * before stable.
  */
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public struct Resource {

@@ -3,7 +3,6 @@
  * acts on.
  */
 using UnityEngine;
-using System.Linq.Expressions;
 public struct SimulationCommand
 {
     public SimulationCommandType type;

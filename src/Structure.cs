@@ -3,7 +3,6 @@
  * its card's CardResource object, so buffs on either one show on both.
  */
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class Structure {
