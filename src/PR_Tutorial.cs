@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -144,23 +143,23 @@ public class PR_Tutorial : MonoBehaviour
 					ResourceType resourceType = fieldSlot.character.card.ResourceProduction.resourceType;
 					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.SCIENCE || resourceType == ResourceType.WISDOM))
 					{
-						PR_Wait pR_Wait = new PR_Wait();
-						StartCoroutine(ShowFeatResourcesWillBeAdded(pR_Wait));
+						PR_Wait wait = new PR_Wait();
+						StartCoroutine(ShowFeatResourcesWillBeAdded(wait));
 						messagesShown[3] = true;
-						return pR_Wait;
+						return wait;
 					}
 				}
-				if (fieldSlot.structure == null || !(fieldSlot.structure.card != null))
+				if (fieldSlot.structure == null || fieldSlot.structure.card == null)
 				{
 					continue;
 				}
-				ResourceType resourceType2 = fieldSlot.structure.card.ResourceProduction.resourceType;
-				if (!fieldSlot.structure.SummoningSickness && (resourceType2 == ResourceType.ART || resourceType2 == ResourceType.SCIENCE || resourceType2 == ResourceType.WISDOM))
+				ResourceType structureResourceType = fieldSlot.structure.card.ResourceProduction.resourceType;
+				if (!fieldSlot.structure.SummoningSickness && (structureResourceType == ResourceType.ART || structureResourceType == ResourceType.SCIENCE || structureResourceType == ResourceType.WISDOM))
 				{
-					PR_Wait pR_Wait2 = new PR_Wait();
-					StartCoroutine(ShowFeatResourcesWillBeAdded(pR_Wait2));
+					PR_Wait wait = new PR_Wait();
+					StartCoroutine(ShowFeatResourcesWillBeAdded(wait));
 					messagesShown[3] = true;
-					return pR_Wait2;
+					return wait;
 				}
 			}
 		}
@@ -235,7 +234,7 @@ public class PR_Tutorial : MonoBehaviour
 		tutorializing = true;
 		PR_Core.instance.SetGamePhase(GamePhase.MY_TURN);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message0.gameObject.SetActive(true);
 		});
@@ -243,13 +242,13 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			PR_Core.instance.featSlots[i].transform.position = new Vector3(PR_Core.instance.featSlots[i].transform.position.x, PR_Core.instance.featSlots[i].transform.position.y + 5f, PR_Core.instance.featSlots[i].transform.position.z);
 		}
-		GameObject fingerTap = UnityEngine.Object.Instantiate(fingerPrefab, PR_Core.instance.featSlots[1].transform.position, Quaternion.identity);
+		GameObject fingerTap = Instantiate(fingerPrefab, PR_Core.instance.featSlots[1].transform.position, Quaternion.identity);
 		fingerTap.GetComponent<PR_HandHint>().Initialize(PR_HandHintGesture.HOLD);
 		while (PR_Core.instance.featDetails == null)
 		{
 			yield return 0;
 		}
-		UnityEngine.Object.Destroy(fingerTap);
+		Destroy(fingerTap);
 		while (PR_Core.instance.featDetails != null)
 		{
 			yield return 0;
@@ -272,7 +271,7 @@ public class PR_Tutorial : MonoBehaviour
 		tutorializing = true;
 		yield return new WaitForSeconds(1f);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message1.gameObject.SetActive(true);
 		});
@@ -287,13 +286,13 @@ public class PR_Tutorial : MonoBehaviour
 				highlightedCard = card;
 			}
 		}
-		GameObject fingerTap = UnityEngine.Object.Instantiate(fingerPrefab, highlightedCard.transform.position + new Vector3(0f, 7f, 0f), Quaternion.identity);
+		GameObject fingerTap = Instantiate(fingerPrefab, highlightedCard.transform.position + new Vector3(0f, 7f, 0f), Quaternion.identity);
 		fingerTap.GetComponent<PR_HandHint>().Initialize(PR_HandHintGesture.DRAG_UP);
 		while (PR_Core.instance.gameInput.CurrentInputState != InputState.DRAGGING_CARD)
 		{
 			yield return 0;
 		}
-		UnityEngine.Object.Destroy(fingerTap);
+		Destroy(fingerTap);
 		for (int j = 0; j < hand.cardsInHand.Count; j++)
 		{
 			PR_Card handCard = hand.cardsInHand[j];
@@ -323,7 +322,7 @@ public class PR_Tutorial : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		List<GameObject> highlightedElements = new List<GameObject>();
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message2.gameObject.SetActive(true);
 			resourcesArrows.SetActive(true);
@@ -365,7 +364,7 @@ public class PR_Tutorial : MonoBehaviour
 		tutorializing = true;
 		PR_Core.instance.SetGamePhase(GamePhase.TUTORIAL);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message3.gameObject.SetActive(true);
 		});
@@ -385,24 +384,24 @@ public class PR_Tutorial : MonoBehaviour
 					if (!fieldSlot.character.SummoningSickness && (resourceType == ResourceType.ART || resourceType == ResourceType.SCIENCE || resourceType == ResourceType.WISDOM))
 					{
 						highlightGrid = true;
-						PR_Card obj = PR_Core.instance.myField.slots[laneCount * 3 + slotCount].character;
-						obj.transform.position += new Vector3(0f, 7f, 0f);
-						highlightedStuff.Add(obj.gameObject);
+						PR_Card characterCard = PR_Core.instance.myField.slots[laneCount * 3 + slotCount].character;
+						characterCard.transform.position += new Vector3(0f, 7f, 0f);
+						highlightedStuff.Add(characterCard.gameObject);
 					}
 				}
 				if (fieldSlot.structure == null || fieldSlot.structure.card == null)
 				{
 					continue;
 				}
-				ResourceType resourceType2 = fieldSlot.structure.card.ResourceProduction.resourceType;
-				if (fieldSlot.structure.card == null || fieldSlot.structure.SummoningSickness || (!(resourceType2 == ResourceType.ART) && !(resourceType2 == ResourceType.SCIENCE) && resourceType2 != ResourceType.WISDOM))
+				ResourceType structureResourceType = fieldSlot.structure.card.ResourceProduction.resourceType;
+				if (fieldSlot.structure.SummoningSickness || (structureResourceType != ResourceType.ART && structureResourceType != ResourceType.SCIENCE && structureResourceType != ResourceType.WISDOM))
 				{
 					continue;
 				}
 				highlightGrid = true;
-				PR_Card obj2 = PR_Core.instance.myField.slots[laneCount * 3 + slotCount].building;
-				obj2.transform.position += new Vector3(0f, 7f, 0f);
-				highlightedStuff.Add(obj2.gameObject);
+				PR_Card buildingCard = PR_Core.instance.myField.slots[laneCount * 3 + slotCount].building;
+				buildingCard.transform.position += new Vector3(0f, 7f, 0f);
+				highlightedStuff.Add(buildingCard.gameObject);
 			}
 			if (highlightGrid)
 			{
@@ -435,19 +434,19 @@ public class PR_Tutorial : MonoBehaviour
 		tutorializing = true;
 		yield return new WaitForSeconds(1f);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message5.gameObject.SetActive(true);
 		});
 		feat.transform.position += new Vector3(0f, 7f, 0f);
 		PR_Core.instance.myField.featResourcesGrids[index].transform.position += new Vector3(0f, 7f, 0f);
-		GameObject fingerTap = UnityEngine.Object.Instantiate(fingerPrefab, feat.transform.position, Quaternion.identity);
+		GameObject fingerTap = Instantiate(fingerPrefab, feat.transform.position, Quaternion.identity);
 		fingerTap.GetComponent<PR_HandHint>().Initialize(PR_HandHintGesture.DRAG_DOWN);
 		while (PR_Core.instance.gameInput.CurrentInputState != InputState.DRAGGING_FEAT)
 		{
 			yield return 0;
 		}
-		UnityEngine.Object.Destroy(fingerTap);
+		Destroy(fingerTap);
 		PR_Core.instance.myField.featResourcesGrids[index].transform.position -= new Vector3(0f, 7f, 0f);
 		message5.gameObject.SetActive(false);
 		LeanTween.alpha(shadow, 0f, 0.8f);
@@ -472,7 +471,7 @@ public class PR_Tutorial : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		PR_Core.instance.SetGamePhase(GamePhase.TUTORIAL);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message4.gameObject.SetActive(true);
 		});
@@ -482,7 +481,6 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			if (PR_Core.instance.myField.field.featResources[i].GetTotalResources() > 0)
 			{
-				_ = PR_Core.instance.center.feats[i];
 				PR_Core.instance.featSlots[i].transform.position += new Vector3(0f, 7f, 0f);
 				PR_Core.instance.myField.featResourcesGrids[i].transform.position += new Vector3(0f, 7f, 0f);
 			}
@@ -497,7 +495,6 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			if (PR_Core.instance.myField.field.featResources[j].GetTotalResources() > 0)
 			{
-				_ = PR_Core.instance.center.feats[j];
 				PR_Core.instance.featSlots[j].transform.position -= new Vector3(0f, 7f, 0f);
 				PR_Core.instance.myField.featResourcesGrids[j].transform.position -= new Vector3(0f, 7f, 0f);
 			}
@@ -515,13 +512,13 @@ public class PR_Tutorial : MonoBehaviour
 		tutorializing = true;
 		yield return new WaitForSeconds(1f);
 		shadow.SetActive(true);
-		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete((Action)delegate
+		LeanTween.alpha(shadow, 0.7f, 0.4f).setOnComplete(() =>
 		{
 			message6.gameObject.SetActive(true);
 		});
 		PR_Card prCard = PR_Core.instance.myField.slots[index].character;
 		prCard.transform.position += new Vector3(0f, 7f, 0f);
-		GameObject fingerTap = UnityEngine.Object.Instantiate(fingerPrefab, prCard.transform.position, Quaternion.identity);
+		GameObject fingerTap = Instantiate(fingerPrefab, prCard.transform.position, Quaternion.identity);
 		fingerTap.GetComponent<PR_HandHint>().Initialize(PR_HandHintGesture.DRAG_UP_SHORT);
 		EventUnblock = false;
 		PR_Core.instance.myEvents.RegisterEvent(GameEvent.ABILITY_PLAYED, UnblockEvent);
@@ -529,7 +526,7 @@ public class PR_Tutorial : MonoBehaviour
 		{
 			yield return 0;
 		}
-		UnityEngine.Object.Destroy(fingerTap);
+		Destroy(fingerTap);
 		while (!EventUnblock)
 		{
 			yield return 0;
