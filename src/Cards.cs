@@ -31,7 +31,7 @@ public class Cards {
         Card card;
         int i = 0;
         while ((card = GenerateCard(i)) != null) {
-            cards.Add(card.Id, i); ;
+            cards.Add(card.Id, i);
             i++;
         }
 

@@ -322,7 +322,7 @@ public class PR_Core : MonoBehaviour
         {
             absoluteIndex = prField.field.GetAvailableCharacterIndex(lane);
 
-            fieldEvents.RegisterEvent(GameEvent.CHARACTER_DESTROYED, new Func<GameMatch, object, PR_Wait>(card.OnCharacterDestroyed));
+            fieldEvents.RegisterEvent(GameEvent.CHARACTER_DESTROYED, card.OnCharacterDestroyed);
 
             if (absoluteIndex == -1)
             {
