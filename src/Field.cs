@@ -202,25 +202,25 @@ public class Field {
         int toPayCost = (feat.Cost - totalCost);
         // Because FeatResources is a struct, this is a copy: adding the full value to it tests
         // which required types would be present without changing the field.
-        FeatResources featResourcesRef = this.featResources[featIndex];
+        FeatResources trialFeatResources = this.featResources[featIndex];
         // Starts at minus the number of required types and gains 1 for each one present after the
         // trial add, so it ends as minus the number of types still missing.
         int resourcesDelta = -feat.RequiredResourceTypes.Length;
-        featResourcesRef.art += value;
+        trialFeatResources.art += value;
         for(int i = 0; i < feat.RequiredResourceTypes.Length; i++) {
             switch(feat.RequiredResourceTypes[i]) {
                 case ResourceType.ART:
-                    if(featResourcesRef.art.Value > 0) {
+                    if(trialFeatResources.art.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.SCIENCE:
-                    if(featResourcesRef.science.Value > 0) {
+                    if(trialFeatResources.science.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.WISDOM:
-                    if(featResourcesRef.wisdom.Value > 0) {
+                    if(trialFeatResources.wisdom.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
@@ -245,23 +245,23 @@ public class Field {
     public void AddScience(int value, int featIndex, Feat feat, bool isFleeting = false) {
         int totalCost = featResources[featIndex].GetTotalResources();
         int toPayCost = (feat.Cost - totalCost);
-        FeatResources featResourcesRef = this.featResources[featIndex];
+        FeatResources trialFeatResources = this.featResources[featIndex];
         int resourcesDelta = -feat.RequiredResourceTypes.Length;
-        featResourcesRef.science += value;
+        trialFeatResources.science += value;
         for(int i = 0; i < feat.RequiredResourceTypes.Length; i++) {
             switch(feat.RequiredResourceTypes[i]) {
                 case ResourceType.ART:
-                    if(featResourcesRef.art.Value > 0) {
+                    if(trialFeatResources.art.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.SCIENCE:
-                    if(featResourcesRef.science.Value > 0) {
+                    if(trialFeatResources.science.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.WISDOM:
-                    if(featResourcesRef.wisdom.Value > 0) {
+                    if(trialFeatResources.wisdom.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
@@ -282,23 +282,23 @@ public class Field {
     public void AddWisdom(int value, int featIndex, Feat feat, bool isFleeting = false) {
         int totalCost = featResources[featIndex].GetTotalResources();
         int toPayCost = (feat.Cost - totalCost);
-        FeatResources featResourcesRef = this.featResources[featIndex];
+        FeatResources trialFeatResources = this.featResources[featIndex];
         int resourcesDelta = -feat.RequiredResourceTypes.Length;
-        featResourcesRef.wisdom += value;
+        trialFeatResources.wisdom += value;
         for(int i = 0; i < feat.RequiredResourceTypes.Length; i++) {
             switch(feat.RequiredResourceTypes[i]) {
                 case ResourceType.ART:
-                    if(featResourcesRef.art.Value > 0) {
+                    if(trialFeatResources.art.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.SCIENCE:
-                    if(featResourcesRef.science.Value > 0) {
+                    if(trialFeatResources.science.Value > 0) {
                         resourcesDelta++;
                     }
                     break;
                 case ResourceType.WISDOM:
-                    if(featResourcesRef.wisdom.Value > 0) {
+                    if(trialFeatResources.wisdom.Value > 0) {
                         resourcesDelta++;
                     }
                     break;

@@ -15,7 +15,7 @@ public class PR_Player : MonoBehaviour
     private Resource lastCulture;
     private Resource lastLabor;
 
-    public void Initialize(Player player, FieldEvents match)
+    public void Initialize(Player player, FieldEvents events)
     {
         this.player = player;
         hand.Initialize();
@@ -25,10 +25,10 @@ public class PR_Player : MonoBehaviour
         player.CultureProduction = 1;
         player.LaborProduction = 1;
 
-        match.RegisterEvent(GameEvent.PRODUCTION_CHANGED, CalculateProduction);
-        match.RegisterEvent(GameEvent.BASE_RESOURCES_CHANGED, OnUpdateCultureAndLabor);
-        match.RegisterEvent(GameEvent.CHARACTER_DESTROYED, CalculateProduction);
-        match.RegisterEvent(GameEvent.CHARACTER_BUFFED, CalculateProduction);
+        events.RegisterEvent(GameEvent.PRODUCTION_CHANGED, CalculateProduction);
+        events.RegisterEvent(GameEvent.BASE_RESOURCES_CHANGED, OnUpdateCultureAndLabor);
+        events.RegisterEvent(GameEvent.CHARACTER_DESTROYED, CalculateProduction);
+        events.RegisterEvent(GameEvent.CHARACTER_BUFFED, CalculateProduction);
 
         cultureProgression.Initialize(!player.isMe);
         laborProgression.Initialize(!player.isMe);

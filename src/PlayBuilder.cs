@@ -173,15 +173,15 @@ public class PlayBuilder
             //Play Character on structure
             if(play.card.CardType == CardType.CHARACTER)
             {
-                int firstAvailableStructure = myField.GetAvailableCharacterIndex(play.target);
+                int firstAvailableCharacter = myField.GetAvailableCharacterIndex(play.target);
 
-                if(firstAvailableStructure == - 1)
+                if(firstAvailableCharacter == - 1)
                 {
                     //There are not free spaces in this lange for characters so all characters would get sent to the opponent..
-                    firstAvailableStructure = play.target * 3 + 2; //So we end up on top of the last character.
+                    firstAvailableCharacter = play.target * 3 + 2; //So we end up on top of the last character.
                 }
 
-                Structure structure = myField.GetStructures()[firstAvailableStructure];
+                Structure structure = myField.GetStructures()[firstAvailableCharacter];
                 if(structure != null && structure.card != null)
                 {
                     if (structure.card.Attributes.Contains(CardAttribute.OCCUPIED) || structure.card.Attributes.Contains(CardAttribute.RESIDENT))
@@ -203,15 +203,15 @@ public class PlayBuilder
             }
             if(play.card.CardType == CardType.BUILDING)
             {
-                int firstAvailableCharacter = myField.GetAvailableStructureIndex(play.target);
+                int firstAvailableStructure = myField.GetAvailableStructureIndex(play.target);
 
-                if (firstAvailableCharacter == -1)
+                if (firstAvailableStructure == -1)
                 {
                     //There are not free spaces in this lange for characters so all characters would get sent to the opponent..
-                    firstAvailableCharacter = play.target * 3 + 2; //So we end up on top of the last character.
+                    firstAvailableStructure = play.target * 3 + 2; //So we end up on top of the last character.
                 }
 
-                Character character = myField.GetCharacters()[firstAvailableCharacter];
+                Character character = myField.GetCharacters()[firstAvailableStructure];
                 if (character != null)
                 {
                     if (play.card.Attributes.Contains(CardAttribute.OCCUPIED) || play.card.Attributes.Contains(CardAttribute.RESIDENT))

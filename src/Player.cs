@@ -36,10 +36,10 @@ public class Player {
         events.FireEvent(GameEvent.COST_MODIFIERS_CHANGED);
     }
 
-    public void UnRegisterCardCostModifier(CardCostModifier newModifier, FieldEvents events) {
+    public void UnRegisterCardCostModifier(CardCostModifier modifier, FieldEvents events) {
         // The modifier is matched by List.Remove's equality check, so the instance that was
         // registered should be passed in.
-        cardCostModifiers.Remove(newModifier);
+        cardCostModifiers.Remove(modifier);
         events.FireEvent(GameEvent.COST_MODIFIERS_CHANGED);
     }
 
