@@ -262,11 +262,11 @@ public class PR_Core : MonoBehaviour
     private IEnumerator CheckCharactersAliveCoroutine(GameMatch match, PR_Wait wait)
     {
         FieldEvents events = match.events;
-        int[] laneIndexes = new int[9] { 8, 5, 2, 7, 4, 1, 6, 3, 0 };
+        int[] slotIndexes = new int[9] { 8, 5, 2, 7, 4, 1, 6, 3, 0 };
         for (int i = 0; i < 9; i++)
         {
-            int laneIndex = laneIndexes[i];
-            Character c = match.myField.slots[laneIndex].character;
+            int slotIndex = slotIndexes[i];
+            Character c = match.myField.slots[slotIndex].character;
             if (c != null)
             {
                 if (c.card.ResourceProduction.currentValue <= 0)
@@ -279,8 +279,8 @@ public class PR_Core : MonoBehaviour
 
         for (int i = 0; i < 9; i++)
         {
-            int laneIndex = laneIndexes[i];
-            Character c = events.enemyEvents.match.myField.slots[laneIndex].character;
+            int slotIndex = slotIndexes[i];
+            Character c = events.enemyEvents.match.myField.slots[slotIndex].character;
             if (c != null)
             {
                 if (c.card.ResourceProduction.currentValue <= 0)
@@ -463,7 +463,6 @@ public class PR_Core : MonoBehaviour
         }
 
         int featIndex = prFeat.feat.FeatSlotIndex;
-        int featResourcesIndex = featIndex;
 
         if (!prField.HasFeatResources(prFeat.feat.Cost, prFeat.feat.FeatSlotIndex, prFeat.feat.RequiredResourceTypes, prFeat.feat))
         {
@@ -515,8 +514,8 @@ public class PR_Core : MonoBehaviour
 
         yield return ShowMessage(message);
 
-        events.enemyEvents.match.myField.featResources[featResourcesIndex].Clear();
-        prField.field.featResources[featResourcesIndex].Clear();
+        events.enemyEvents.match.myField.featResources[featIndex].Clear();
+        prField.field.featResources[featIndex].Clear();
 
         prField.PlayFeat(prFeat, absoluteIndex, featIndex);
         prEnemyField.ClearFeatGrid(featIndex);

@@ -124,8 +124,7 @@ public class PR_Field : MonoBehaviour {
     }
 
     public void AddCardResourcesToFeat(Card card, int featIndex) {
-        bool isFleeting = false;
-        isFleeting = card.Attributes.Contains(CardAttribute.FLEETING);
+        bool isFleeting = card.Attributes.Contains(CardAttribute.FLEETING);
         if (card.ResourceProduction.resourceType == ResourceType.ART) {
             AddArt(card.ResourceProduction.currentValue, featIndex, isFleeting);
         } else if (card.ResourceProduction.resourceType == ResourceType.WISDOM) {
